@@ -129,7 +129,7 @@ namespace TreeViewTest.Models
                     entities.DeleteObject(cat);
                     entities.SaveChanges();
                     int i = 0;
-                    foreach (Category c in siblings.ToList())
+                    foreach (Category c in siblings.Where(s => s != cat))
                         c.CategoryIndex = ++i;
                     entities.SaveChanges();
                 }

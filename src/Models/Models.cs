@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.Web;
 using System.Xml.Serialization;
@@ -29,7 +29,7 @@ namespace TreeViewTest.Models
             ContextOptions.LazyLoadingEnabled = true;
         }
 
-        public DataEntities(System.Data.EntityClient.EntityConnection connection)
+        public DataEntities(System.Data.Entity.Core.EntityClient.EntityConnection connection)
             : base(connection, "DataEntities")
         {
             ContextOptions.LazyLoadingEnabled = true;
