@@ -7,14 +7,14 @@ using Telerik.Web.Mvc.UI;
 namespace TreeViewTest.Models
 {
     /// <summary>
-    /// Each method opens its own DataEntities context, so no tracked state carries over between
-    /// calls.
+    /// Each method opens and disposes its own DataEntities context, so no tracked state carries
+    /// over between calls.
     /// </summary>
     public static class DB
     {
         public static IEnumerable<HierarchyNode<CategoryModel>> GetCategories()
         {
-            DataEntities entities = new DataEntities();
+            using DataEntities entities = new DataEntities();
             // ToList runs the query once, so AsHierarchy works on in-memory objects.
             IEnumerable<HierarchyNode<CategoryModel>> treeData =
                 entities.Category
@@ -33,7 +33,7 @@ namespace TreeViewTest.Models
 
         public static IEnumerable<TreeViewItem> GetChildCategories(int? parent)
         {
-            DataEntities entities = new DataEntities();
+            using DataEntities entities = new DataEntities();
             var result = entities.Category
                 .Where(c => c.ParentID == parent || (parent == null && c.ParentID == null))
                 .OrderBy(c => c.CategoryIndex)
@@ -58,7 +58,7 @@ namespace TreeViewTest.Models
 
         public static void UpdateCategory(int id, string name)
         {
-            DataEntities entities = new DataEntities();
+            using DataEntities entities = new DataEntities();
             IQueryable<Category> query = entities.Category.Where(c => c.CategoryID == id);
             if (query.Any())
             {
@@ -72,7 +72,7 @@ namespace TreeViewTest.Models
         /// </summary>
         public static int InsertCategory(int id, string name)
         {
-            DataEntities entities = new DataEntities();
+            using DataEntities entities = new DataEntities();
             int newCatID = -1;
             IQueryable<Category> query = entities.Category.Where(c => c.CategoryID == id);
             if (query.Any())
@@ -93,7 +93,7 @@ namespace TreeViewTest.Models
 
         public static int InsertRootCategory(string name)
         {
-            DataEntities entities = new DataEntities();
+            using DataEntities entities = new DataEntities();
             int newCatID = -1;
             var allCategories = entities.Category.Where(c => c.ParentID == null).OrderBy(c => c.CategoryIndex);
 
@@ -116,7 +116,7 @@ namespace TreeViewTest.Models
         {
             try
             {
-                DataEntities entities = new DataEntities();
+                using DataEntities entities = new DataEntities();
                 var cat = entities.Category.Where(c => c.CategoryID == id).FirstOrDefault();
                 if (cat != null)
                 {
@@ -149,7 +149,7 @@ namespace TreeViewTest.Models
         {
             try
             {
-                DataEntities entities = new DataEntities();
+                using DataEntities entities = new DataEntities();
                 var catSrc = entities.Category.Where(c => c.CategoryID == id).FirstOrDefault();
                 if (catSrc != null)
                 {
