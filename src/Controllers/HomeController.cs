@@ -12,8 +12,7 @@ namespace TreeViewTest.Controllers
     {
         public ActionResult Index()
         {
-            IEnumerable<TreeViewItem> list = DB.GetChildCategories(null);
-            return View(list);
+            return View(DB.GetChildCategories(null));
         }
 
         [AcceptVerbs(HttpVerbs.Post)]

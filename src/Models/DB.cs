@@ -94,7 +94,6 @@ namespace TreeViewTest.Models
         public static int InsertRootCategory(string name)
         {
             using DataEntities entities = new DataEntities();
-            int newCatID = -1;
             var allCategories = entities.Category.Where(c => c.ParentID == null).OrderBy(c => c.CategoryIndex);
 
             Category newCat = new Category()
@@ -105,8 +104,7 @@ namespace TreeViewTest.Models
             };
             entities.AddObject("Category", newCat);
             entities.SaveChanges();
-            newCatID = newCat.CategoryID;
-            return newCatID;
+            return newCat.CategoryID;
         }
 
         /// <summary>
@@ -248,7 +246,7 @@ namespace TreeViewTest.Models
                                 .OrderBy(c => c.CategoryIndex).ToList();
 
                             i = 0;
-                            foreach (Category c in allChilds.ToList())
+                            foreach (Category c in allChilds)
                                 c.CategoryIndex = ++i;
 
                             entities.SaveChanges();
