@@ -33,10 +33,11 @@ namespace TreeViewTest.Tests
         /// </summary>
         protected static string Children(int? parent)
         {
-            return string.Join(" ", new DataEntities().Category.ToList()
-                .Where(c => c.ParentID == parent)
-                .OrderBy(c => c.CategoryIndex)
-                .Select(c => c.CategoryName + ":" + c.CategoryIndex));
+            using (var entities = new DataEntities())
+                return string.Join(" ", entities.Category.ToList()
+                    .Where(c => c.ParentID == parent)
+                    .OrderBy(c => c.CategoryIndex)
+                    .Select(c => c.CategoryName + ":" + c.CategoryIndex));
         }
 
         public void Dispose()
